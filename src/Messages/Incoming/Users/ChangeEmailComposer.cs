@@ -1,0 +1,6 @@
+namespace Chop.Game.Messages.Incoming.users
+{
+    partial class ChangeEmailComposer: IMessageHandler
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Chop.Game.Messages.Incoming.navigator
+{
+    class RoomsWhereMyFriendsAreSearchMessageComposer : IMessageHandler
+    {
+        public void Handle(GameClient client, RequestParser parser)
+        {
+        }
+    }
+}

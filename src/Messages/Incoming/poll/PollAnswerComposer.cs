@@ -1,0 +1,6 @@
+namespace Chop.Game.Messages.Incoming.poll {
+    class PollAnswerComposer : IMessageHandler {
+        public void Handle(GameClient client, RequestParser parser) {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Chop.Game.Rooms;
+
+namespace Chop.Game.Messages.Incoming.room.action {
+    class KickUserMessageComposer : IMessageHandler {
+        public void Handle(GameClient client, RequestParser parser) {
+        }
+    }
+}

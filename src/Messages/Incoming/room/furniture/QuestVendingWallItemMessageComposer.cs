@@ -1,0 +1,9 @@
+namespace Chop.Game.Messages.Incoming.room.furniture
+{
+    class QuestVendingWallItemMessageComposer : IMessageHandler
+    {
+        public void Handle(GameClient client, RequestParser parser)
+        {
+        }
+    }
+}

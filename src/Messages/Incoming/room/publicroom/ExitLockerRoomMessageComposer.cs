@@ -1,0 +1,6 @@
+namespace Chop.Game.Messages.Incoming.room.publicroom {
+    class ExitLockerRoomMessageComposer : IMessageHandler {
+        public void Handle(GameClient client, RequestParser parser) {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Chop.Game.Messages.Incoming.room.session
+{
+    partial class QuitMessageComposer: IMessageHandler
+    {
+    }
+}

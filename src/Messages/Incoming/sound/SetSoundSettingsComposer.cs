@@ -1,0 +1,6 @@
+namespace Chop.Game.Messages.Incoming.sound
+{
+    partial class SetSoundSettingsComposer: IMessageHandler
+    {
+    }
+}

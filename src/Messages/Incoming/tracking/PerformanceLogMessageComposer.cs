@@ -1,0 +1,6 @@
+namespace Chop.Game.Messages.Incoming.tracking
+{
+    partial class PerformanceLogMessageComposer: IMessageHandler
+    {
+    }
+}

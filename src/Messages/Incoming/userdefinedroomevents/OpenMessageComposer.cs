@@ -1,0 +1,6 @@
+namespace Chop.Game.Messages.Incoming.userdefinedroomevents
+{
+    partial class OpenMessageComposer: IMessageHandler
+    {
+    }
+}
