@@ -25,7 +25,7 @@ namespace Chop.Game.Messages.Incoming.navigator {
             response.AppendString(""); // Search query.
 
             response.AppendInt32(rooms.Count);
-            foreach (Room room in rooms) {
+            foreach (NavigatorRoom room in rooms) {
                 room.AddToPacket(response);
             }
 
