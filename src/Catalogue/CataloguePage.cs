@@ -117,6 +117,8 @@ namespace Chop.Game.Catalogue
                 mLabel_Misc = row["label_misc"].ToString(),
                 mLabel_Moredetails = row["label_moredetails"].ToString()
             };
+            Page._images = new List<string> { Page.mImg_Header, Page.mImg_Side };
+            Page._texts = new List<string> { Page.mLabel_Description, Page.mLabel_Moredetails, Page.mLabel_Misc };
             return Page;
         }
 
@@ -139,10 +141,6 @@ namespace Chop.Game.Catalogue
             }
         }
 
-        /// <summary>
-        /// Parse never fills _images or _texts, so both are null here and the first Count throws
-        /// unless they are set elsewhere.
-        /// </summary>
         public void GenerateCatalogPage(ResponseBuilder message)
         {
             message.AppendString(_layoutCode);
