@@ -120,6 +120,8 @@ namespace Chop
             // mapped. Ids with no registered handler read as null.
             RequestHandlers = new Chop.Game.Messages.IMessageHandler[4001];
             RegisterGlobal();
+            _pingPong = new Thread(Pong);
+            _pingPong.Start();
         }
 
         /// <summary>

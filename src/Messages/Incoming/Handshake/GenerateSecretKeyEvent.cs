@@ -9,9 +9,9 @@ namespace Chop.Game.Messages.Incoming.Handshake
             string str = parser.ReadString();
             // RC4 is keyed from the string the client sends, and the server's public key is sent
             // back.
-            var init = client.Crypto.InitializeRC4(str);
+            client.Crypto.InitRc4(client.Crypto.HextoBytes(client.Crypto.GenerateSharedKey(str)));
             ResponseBuilder b = new ResponseBuilder(1);
-            b.AppendString(client.Crypto.PublicKey.ToString());
+            b.AppendString(client.Crypto.GetPublicKey());
             client.SendMessage(b);
         }
     }
