@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Text;
 using Chop.Game.Catalogue;
+using Chop.Game.Habbos;
 using Chop.Game.Misc;
 using Chop.Game.Rooms;
 using Chop.Game.User;

@@ -1,6 +1,12 @@
 namespace Chop.Game.Messages.Incoming.users
 {
+    /// <summary>
+    /// Accepts this request type and does nothing: the payload is left unread and no reply is sent.
+    /// </summary>
     partial class ChangeEmailComposer: IMessageHandler
     {
+        public void Handle(GameClient client, RequestParser parser)
+        {
+        }
     }
 }

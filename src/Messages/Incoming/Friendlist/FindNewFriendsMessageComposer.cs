@@ -1,0 +1,14 @@
+using Chop.Game.Messages;
+
+namespace Chop.Game.Messages.Incoming.friendlist
+{
+    /// <summary>
+    /// Accepts this request type and does nothing: the payload is left unread and no reply is sent.
+    /// </summary>
+    class FindNewFriendsMessageComposer : IMessageHandler
+    {
+        public void Handle(GameClient client, RequestParser parser)
+        {
+        }
+    }
+}

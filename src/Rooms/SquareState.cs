@@ -1,0 +1,11 @@
+namespace Chop.Game.Rooms
+{
+    public enum SquareState
+    {
+        Open,
+        Closed,
+        User,
+        Chair,
+        Bed
+    }
+}
