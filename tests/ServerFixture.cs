@@ -154,7 +154,7 @@ namespace Chop.Tests
         /// </summary>
         public static GameConnection Login(string name, int credits = 0, int rank = 1)
         {
-            Execute("INSERT INTO habbos(name,session,figure,motto,credits,`rank`) VALUES(@p0,@p1,'hd-180-1','motto of ' + @p0,@p2,@p3)", name, "ticket-" + name, credits, rank);
+            Execute("INSERT INTO habbos(name,session,figure,motto,credits,`rank`) VALUES(@p0,@p1,'hd-180-1',CONCAT('motto of ', @p0),@p2,@p3)", name, "ticket-" + name, credits, rank);
             GameConnection connection = Connect();
             connection.Send(415, "ticket-" + name);
             Assert.NotNull(connection.WaitFor(3));
