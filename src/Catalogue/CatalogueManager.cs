@@ -162,11 +162,7 @@ namespace Chop.Game.Catalogue
             ItemTemplate Template = GetItem(templateID);
             bool MadeTeleporter = true;
             // Throws on an unknown templateID, because GetItem returns null and Template.Type is
-            // read.
-            if (Template.Type == "")
-            {
-                return;
-            }
+            // read. A template with no type needs no change, but a gift of it still goes in its box.
             switch (Template.Type)
             {
                 case "decoration":
