@@ -15,6 +15,8 @@ namespace Chop.Tests
             ServerFixture.Execute("INSERT INTO catalogue_pages(indexid,parentid,orderid,displayname,img_header,img_side,label_description,label_moredetails,label_misc) VALUES"
                 + "(1101,-1,2,'Second','','','','',''),(1102,-1,1,'First','head.gif','side.gif','About','More','Misc'),(1103,1102,1,'Child','','','','','')");
             ServerFixture.Execute("INSERT INTO catalogue_products(id,name,pageid,templateid,cost) VALUES(1201,'Chair',1102,1001,3),(1202,'Teleporter',1102,1002,5)");
+            ServerFixture.Execute("INSERT INTO catalogue_products(id,name,pageid,templateid,cost,deal) VALUES(1203,'Chair pack',1101,1001,4,1)");
+            ServerFixture.Execute("INSERT INTO catalogue_deals(id,tid,amount) VALUES(1203,1001,3)");
             Core.CatalogueManager.Init();
         }
 
@@ -97,6 +99,17 @@ namespace Chop.Tests
                 Assert.Equal("7.0", client.WaitFor(6).ReadString());
                 Assert.Equal(7, Credits("shop3"));
                 Assert.Equal(1L, Items("shop3", 1001));
+            }
+        }
+
+        [Fact]
+        public void DealMakesItsTemplateItsAmountOfTimes()
+        {
+            using (var client = ServerFixture.Login("shop8", credits: 4))
+            {
+                client.Send(100, 1101, 1203, "");
+                Assert.Equal("0.0", client.WaitFor(6).ReadString());
+                Assert.Equal(3L, Items("shop8", 1001));
             }
         }
 
