@@ -14,15 +14,16 @@ namespace Chop.Game.Messages.Incoming.catalog
             {
                 dbClient.AddParamWithValue("code", code);
                 DataRow row = dbClient.ReadDataRow("SELECT * FROM vouchers WHERE code = @code");
+                Voucher voucher = row == null ? null : Voucher.Parse(row);
 
                 // An unknown code, or one that only the website takes, is refused.
-                if (row == null || Voucher.Parse(row).mOnWebsiteOnly)
+                if (voucher == null || voucher.mOnWebsiteOnly)
                 {
                     client.SendMessage(new ResponseBuilder(213));
                     return;
                 }
 
-                client.mHabbo.mCredits += Voucher.Parse(row).mReward;
+                client.mHabbo.mCredits += voucher.mReward;
                 client.mHabbo.UpdateColumn("credits", client.mHabbo.mCredits);
                 dbClient.ExecuteQuery("DELETE FROM vouchers WHERE code = @code");
             }
