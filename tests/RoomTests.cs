@@ -96,6 +96,9 @@ namespace Chop.Tests
                 // The door is at 3,5; 0,0 is closed.
                 max.Send(75, 0, 0);
                 Assert.Null(max.WaitFor(34, 1500));
+                // A refused walk leaves later status updates, such as looking, to be sent.
+                max.Send(79, 3, 1);
+                Assert.Equal(0, Statuses(max.WaitFor(34))[0].Item4);
 
                 max.Send(75, 5, 7);
                 bool moved = false;
@@ -109,9 +112,6 @@ namespace Chop.Tests
                 Assert.True(moved);
                 Assert.Equal(5, status.Item2);
                 Assert.Equal(7, status.Item3);
-
-                max.Send(79, 5, 3);
-                Assert.Equal(0, Statuses(max.WaitFor(34))[0].Item4);
             }
         }
 

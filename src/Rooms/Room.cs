@@ -123,8 +123,12 @@ namespace Chop.Game.Rooms
                     if (path.Length == 0)
                     {
                         // A user who stopped without an "mv" status has already been settled, so
-                        // they are not counted again.
-                        if (!user.mStatuses.ContainsKey("mv")) continue;
+                        // they stop walking and are not counted again.
+                        if (!user.mStatuses.ContainsKey("mv"))
+                        {
+                            user.mIsWalking = false;
+                            continue;
+                        }
                         updatedUnits++;
 
                         user.mIsWalking = false;
