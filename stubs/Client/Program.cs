@@ -9,8 +9,8 @@ namespace Chop.Client
     {
         /// <summary>
         /// Client.exe host port. Each line is a message id, then its values: i:5 an int, b:1 a
-        /// boolean, s:text a string (%20 for a space). "2002" alone starts the key exchange; wait
-        /// for its reply 1 before the next line.
+        /// boolean, s:text a string (%20 for a space). "2002" alone starts the key exchange; the
+        /// next line is read once its reply 1 has keyed RC4.
         /// </summary>
         public static int Main(string[] args)
         {
@@ -22,6 +22,7 @@ namespace Chop.Client
 
             using (GameConnection connection = new GameConnection(args[0], int.Parse(args[1])))
             {
+                ManualResetEvent keyed = new ManualResetEvent(false);
                 new Thread(() =>
                 {
                     while (!connection.Closed)
@@ -29,8 +30,11 @@ namespace Chop.Client
                         Reply reply = connection.Receive(1000);
                         if (reply != null)
                             Console.WriteLine(reply);
+                        if (reply != null && reply.Id == 1)
+                            keyed.Set();
                     }
                     Console.WriteLine("connection closed");
+                    keyed.Set();
                 }) { IsBackground = true }.Start();
 
                 string line;
@@ -42,6 +46,7 @@ namespace Chop.Client
                     if (parts.Length == 1 && parts[0] == "2002")
                     {
                         connection.StartKeyExchange();
+                        keyed.WaitOne();
                         continue;
                     }
 
