@@ -28,9 +28,10 @@ namespace Chop.Client
                     while (!connection.Closed)
                     {
                         Reply reply = connection.Receive(1000);
-                        if (reply != null)
-                            Console.WriteLine(reply);
-                        if (reply != null && reply.Id == 1)
+                        if (reply == null)
+                            continue;
+                        Console.WriteLine(reply);
+                        if (reply.Id == 1)
                             keyed.Set();
                     }
                     Console.WriteLine("connection closed");
