@@ -138,6 +138,26 @@ namespace Chop.Tests
         }
 
         [Fact]
+        public void TeleportersStayLinkedWhileAnotherPlayerBuys()
+        {
+            using (var buyer = ServerFixture.Login("shop9", credits: 100))
+            using (var other = ServerFixture.Login("shop10", credits: 100))
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    buyer.Send(100, 1102, 1202, "");
+                    other.Send(100, 1102, 1201, "");
+                }
+                for (int i = 0; i < 20; i++)
+                {
+                    Assert.NotNull(buyer.WaitFor(67));
+                    Assert.NotNull(other.WaitFor(67));
+                }
+                Assert.Equal(40L, ServerFixture.Scalar("SELECT COUNT(*) FROM furniture a JOIN furniture b ON a.teleportid = b.id AND b.teleportid = a.id WHERE a.ownerid = @p0 AND b.ownerid = @p0", ServerFixture.HabboID("shop9")));
+            }
+        }
+
+        [Fact]
         public void GiftGoesInAPresentForTheReceiver()
         {
             ServerFixture.Execute("INSERT INTO habbos(name) VALUES('giftee')");

@@ -153,11 +153,10 @@ namespace Chop.Game.Catalogue
         }
 
         /// <summary>
-        /// Adjusts the newest furniture row after the caller has inserted the bought item; every
-        /// case reads LastItemID (MAX(id)) as that item's ID, so it must run right after that
-        /// insert and before any other one.
+        /// Adjusts the bought item after the caller has inserted it; itemID is the ID that the
+        /// caller's insert returned, so another player's purchase in between changes nothing.
         /// </summary>
-        public void HandlePurchase(int templateID, int receiverID, int roomID, double decorID, int presentBoxID)
+        public void HandlePurchase(int templateID, int receiverID, int roomID, double decorID, int presentBoxID, int itemID)
         {
             ItemTemplate Template = GetItem(templateID);
             bool MadeTeleporter = true;
@@ -166,7 +165,7 @@ namespace Chop.Game.Catalogue
             switch (Template.Type)
             {
                 case "decoration":
-                    int DecorID = LastItemID;
+                    int DecorID = itemID;
                     using (DatabaseClient dbClient = Core.DatabaseManager.GetClient())
                     {
                         dbClient.AddParamWithValue("decor", decorID.ToString());
@@ -175,7 +174,7 @@ namespace Chop.Game.Catalogue
                     }
                     break;
                 case "dimmer":
-                    int infoByTemplate = LastItemID;
+                    int infoByTemplate = itemID;
                     using (DatabaseClient dbClient = Core.DatabaseManager.GetClient())
                     {
                         dbClient.AddParamWithValue("moodlightid", infoByTemplate);
@@ -188,7 +187,7 @@ namespace Chop.Game.Catalogue
                     // The first teleporter is the row already inserted; the second is created here
                     // with teleportid pointing back at the first, and the first is then pointed at
                     // the second.
-                    int introductionID = LastItemID;
+                    int introductionID = itemID;
                     using (DatabaseClient dbClient = Core.DatabaseManager.GetClient())
                     {
                         dbClient.AddParamWithValue("tid", templateID);
@@ -196,7 +195,7 @@ namespace Chop.Game.Catalogue
                         dbClient.AddParamWithValue("room", roomID);
                         dbClient.AddParamWithValue("partner", introductionID);
                         dbClient.ExecuteQuery("INSERT INTO furniture(tid,ownerid,roomid,teleportid) VALUES (@tid,@receiver,@room,@partner)");
-                        int SecInfoByTemplate = LastItemID;
+                        int SecInfoByTemplate = dbClient.ReadInt32("SELECT LAST_INSERT_ID()");
                         dbClient.AddParamWithValue("secondid", SecInfoByTemplate);
                         dbClient.AddParamWithValue("firstid", introductionID);
                         dbClient.ExecuteQuery("UPDATE furniture SET teleportid = @secondid WHERE id = @firstid LIMIT 1");
@@ -215,7 +214,7 @@ namespace Chop.Game.Catalogue
                         break;
                     }
                 case "stickie":
-                    int stickieID = LastItemID;
+                    int stickieID = itemID;
                     using (DatabaseClient dbClient = Core.DatabaseManager.GetClient())
                     {
                         dbClient.AddParamWithValue("stickieid", stickieID);
@@ -223,7 +222,7 @@ namespace Chop.Game.Catalogue
                     }
                     break;
                 case "soundset":
-                    int cmdPluginID = LastItemID;
+                    int cmdPluginID = itemID;
                     // Takes the digits after the first ten characters of the sprite; a shorter or
                     // non-numeric sprite throws.
                     int setID = int.Parse(Template.Sprite.Substring(10, (Template.Sprite.Length - 10)));
@@ -242,7 +241,7 @@ namespace Chop.Game.Catalogue
                 using (DatabaseClient dbClient = Core.DatabaseManager.GetClient())
                 {
                     dbClient.AddParamWithValue("box", presentBoxID);
-                    dbClient.AddParamWithValue("item", LastItemID);
+                    dbClient.AddParamWithValue("item", itemID);
                     dbClient.ExecuteQuery("INSERT INTO furniture_presents(id,itemid) VALUES (@box,@item)");
                 }
             }
@@ -306,7 +305,10 @@ namespace Chop.Game.Catalogue
             FurnitureRevisions = "H";
         }
 
-        public void MakeItem(ItemTemplate pTemplate, uint pReceiverID, string pVar)
+        /// <summary>
+        /// Returns the new item's ID, read on the connection that inserted it.
+        /// </summary>
+        public int MakeItem(ItemTemplate pTemplate, uint pReceiverID, string pVar)
         {
             using (DatabaseClient dbClient = Core.DatabaseManager.GetClient())
             {
@@ -314,10 +316,11 @@ namespace Chop.Game.Catalogue
                 dbClient.AddParamWithValue("receiver", pReceiverID);
                 dbClient.AddParamWithValue("var", pVar);
                 dbClient.ExecuteQuery("INSERT INTO furniture(tid,ownerid,var) VALUES (@tid,@receiver,@var)");
+                return dbClient.ReadInt32("SELECT LAST_INSERT_ID()");
             }
         }
 
-        public void MakePresent(uint pReceiverID, string pDescription)
+        public int MakePresent(uint pReceiverID, string pDescription)
         {
             ItemTemplate pTemplate = GeneratePresent();
             using (DatabaseClient dbClient = Core.DatabaseManager.GetClient())
@@ -327,6 +330,7 @@ namespace Chop.Game.Catalogue
                 // The description is stored with a leading '!' in var.
                 dbClient.AddParamWithValue("var", '!' + pDescription);
                 dbClient.ExecuteQuery("INSERT INTO furniture(tid,ownerid,var) VALUES (@tid,@receiver,@var)");
+                return dbClient.ReadInt32("SELECT LAST_INSERT_ID()");
             }
         }
 

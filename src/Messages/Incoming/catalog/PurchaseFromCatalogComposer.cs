@@ -37,8 +37,7 @@ namespace Chop.Game.Messages.Incoming.catalog
             int boxID = 0;
             if (giftMessage != null)
             {
-                Core.CatalogueManager.MakePresent((uint)receiverID, giftMessage);
-                boxID = Core.CatalogueManager.LastItemID;
+                boxID = Core.CatalogueManager.MakePresent((uint)receiverID, giftMessage);
             }
 
             // A deal makes each of its templates its amount of times.
@@ -61,13 +60,13 @@ namespace Chop.Game.Messages.Incoming.catalog
         }
 
         /// <summary>
-        /// HandlePurchase adjusts the row just inserted, so it runs right after the insert; a
-        /// decoration takes the extra data as its number.
+        /// HandlePurchase adjusts the item that MakeItem inserted; a decoration takes the extra data
+        /// as its number.
         /// </summary>
         private static void MakeItem(ItemTemplate template, int receiverID, string extraData, int boxID)
         {
-            Core.CatalogueManager.MakeItem(template, (uint)receiverID, extraData);
-            Core.CatalogueManager.HandlePurchase(template.ID, receiverID, 0, template.Type == "decoration" ? Convert.ToDouble(extraData) : 0, boxID);
+            int itemID = Core.CatalogueManager.MakeItem(template, (uint)receiverID, extraData);
+            Core.CatalogueManager.HandlePurchase(template.ID, receiverID, 0, template.Type == "decoration" ? Convert.ToDouble(extraData) : 0, boxID, itemID);
         }
     }
 }
