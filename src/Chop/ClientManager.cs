@@ -111,7 +111,9 @@ namespace Chop
 
         public void Init(int maxClients)
         {
-            _clients = new Hashtable();
+            // Synchronized: adds, removes and clones from the socket, ping and handler threads
+            // take the table's lock.
+            _clients = Hashtable.Synchronized(new Hashtable());
             _maxClients = maxClients;
             // One buffer pool is sized for the client limit plus 10 spare buffers, each at most
             // 1024 bytes.
@@ -392,18 +394,18 @@ namespace Chop
         /// </summary>
         public GameClient GetClient(string IP)
         {
-            return _clients.Values.Cast<GameClient>().FirstOrDefault((client) =>
+            return ((Hashtable)_clients.Clone()).Values.Cast<GameClient>().FirstOrDefault((client) =>
                 client.IP == IP);
         }
 
         public int GetClientAmount(string IP)
         {
-            return _clients.Values.Cast<GameClient>().Count((client) =>
+            return ((Hashtable)_clients.Clone()).Values.Cast<GameClient>().Count((client) =>
                 client.IP == IP);
         }
         public GameClient GetClient(uint ID)
         {
-            return _clients.Values.Cast<GameClient>().FirstOrDefault((client) =>
+            return ((Hashtable)_clients.Clone()).Values.Cast<GameClient>().FirstOrDefault((client) =>
                client.ID == ID);
         }
         /// <summary>
@@ -412,7 +414,7 @@ namespace Chop
         /// </summary>
         public GameClient GetClientByHabbo(int ID)
         {
-            return _clients.Values.Cast<GameClient>().FirstOrDefault((client) =>
+            return ((Hashtable)_clients.Clone()).Values.Cast<GameClient>().FirstOrDefault((client) =>
                 client.IsLoggedIn && client.mHabbo.mID == ID);
         }
 
@@ -421,7 +423,7 @@ namespace Chop
         /// </summary>
         public GameClient GetClientByHabbo(string pName)
         {
-            return _clients.Values.Cast<GameClient>().FirstOrDefault((client) =>
+            return ((Hashtable)_clients.Clone()).Values.Cast<GameClient>().FirstOrDefault((client) =>
                 client.IsLoggedIn && client.mHabbo.mName == pName);
         }
 
@@ -459,10 +461,15 @@ namespace Chop
                 // in between resets it.
                 if (Core.Config.GetBoolean("socket.ddos.block"))
                     _lastConnectionIp = GetIP(socket);
-                // The id must be generated and added in one step: GenerateClientID only checks
-                // keys already present, so two calls before an Add would return the same id.
-                GameClient client = new GameClient(GenerateClientID(), socket);
-                _clients.Add(client.ID, client);
+                // The id is generated and added in one step, under the table's lock:
+                // GenerateClientID only checks keys already present, so two calls before an Add
+                // would return the same id.
+                GameClient client;
+                lock (_clients.SyncRoot)
+                {
+                    client = new GameClient(GenerateClientID(), socket);
+                    _clients.Add(client.ID, client);
+                }
 
                 Console.WriteLine("Accepted new client [" + client.ID + "] from " + client.IP);
             }
@@ -531,9 +538,8 @@ namespace Chop
 
         public void SendMessage(ResponseBuilder pResponse)
         {
-            // Enumerates the live table, not a clone, so a client added or removed during the
-            // broadcast makes the enumerator throw.
-            foreach (GameClient client in _clients.Values)
+            // Enumerates a clone, so a client added or removed mid-broadcast changes nothing.
+            foreach (GameClient client in ((Hashtable)_clients.Clone()).Values)
                 client.SendMessage(pResponse);
         }
 
