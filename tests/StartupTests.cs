@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 using Xunit;
 
 namespace Chop.Tests
@@ -24,6 +25,22 @@ namespace Chop.Tests
                 Assert.Equal(257, reply.Id);
                 Assert.Equal(9, reply.ReadInt32());
             }
+        }
+
+        [Fact]
+        public void SettingsAddedOrEditedAreReadAgain()
+        {
+            string folder = ServerFixture.MakeServerFolder(ServerFixture.Port);
+            string debug = Path.Combine(folder, "debug.txt");
+            new FileReader(debug).AddValue("startlog", "first");
+            new FileReader(debug).AddValue("startlog", "second");
+            Assert.Equal("second", new FileReader(debug).GetString("startlog"));
+
+            string config = Path.Combine(folder, "config.ini");
+            new FileReader(config).EditValue("database.password", "a=b");
+            new FileReader(config).EditValue("socket.port", "30001");
+            Assert.Equal("a=b", new FileReader(config).GetString("database.password"));
+            Assert.Equal(30001, new FileReader(config).GetInt("socket.port"));
         }
 
         [Fact]

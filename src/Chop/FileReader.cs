@@ -39,11 +39,11 @@ namespace Chop
                 if (split.Length > 1 && !split[0].Contains('#'))
                 {
                     // The last character before the quote is dropped, so "socket.port='30000'"
-                    // yields key "socket.port" and value "30000". Add throws on a duplicate key,
-                    // so each key may appear only once.
+                    // yields key "socket.port" and value "30000". A key that appears again, such
+                    // as one added by AddValue, takes the later value.
                     var key = split[0].Substring(0, split[0].Length-1).Replace(@"\'", @"'"); ;
                     var value = split[1].Replace(@"\'", @"'");
-                    _values.Add(key, value);
+                    _values[key] = value;
                 }
             }
         }
@@ -54,10 +54,10 @@ namespace Chop
         /// <param name="key">Our key which we gonna read.</param>
         public string ReadValue(string key)
         {
-            // This rereads the file and expects key=value lines, unlike the quoted format parsed
-            // in the constructor.
+            // This rereads the file; the value is what follows the first '=', without the quotes
+            // of the format parsed in the constructor.
             var lines = System.IO.File.ReadAllLines(_filePath);
-            return lines.Where(line => line.Contains('=')).Where(line => line.Split(new[] { '=' })[0] == key).Select(line => line.Split(new[] { '=' })[1]).FirstOrDefault();
+            return lines.Where(line => line.Contains('=')).Where(line => line.Split(new[] { '=' })[0] == key).Select(line => line.Split(new[] { '=' }, 2)[1].Trim('\'')).FirstOrDefault();
         }
 
         /// <summary>
@@ -73,10 +73,10 @@ namespace Chop
             {
                 if (lines[i].Contains('='))
                 {
-                    var split = lines[i].Split(new[] { '=' });
-                    // Only the first two parts are written back, so anything after a second '=' on
-                    // a matching or non-matching line is lost.
-                    if (split[0] == key) split[1] = value;
+                    // Split in two at the first '=', so anything after a second '=' is kept; the
+                    // new value is written quoted, as the constructor reads it.
+                    var split = lines[i].Split(new[] { '=' }, 2);
+                    if (split[0] == key) split[1] = "'" + value + "'";
                     lines[i] = split[0] + '=' + split[1];
                 }
             }
@@ -91,7 +91,7 @@ namespace Chop
         {
             // A newline is written before the entry, so the file must not already end with a blank
             // line or an empty line builds up.
-            System.IO.File.AppendAllText(_filePath, Environment.NewLine + key + "=" + value);
+            System.IO.File.AppendAllText(_filePath, Environment.NewLine + key + "='" + value + "'");
         }
 
         /// <summary>
