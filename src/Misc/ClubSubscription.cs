@@ -48,7 +48,9 @@ namespace Chop.Game.Misc
         {
             this.mPeriodsRemaining += pMonths;
 
-            if (mPeriodsPassed > 0)
+            // A subscriber with periods passed or still left has a row already, even in the
+            // first period.
+            if (mPeriodsPassed > 0 || mPeriodsRemaining > pMonths)
             {
                 using (DatabaseClient dbClient = Core.DatabaseManager.GetClient())
                 {
@@ -73,18 +75,23 @@ namespace Chop.Game.Misc
         public void CheckStatus()
         {
             int days = (DateTime.Now - this.mLastChecked).Days;
+            // The whole days counted now are not counted again by the next check.
+            this.mLastChecked = this.mLastChecked.AddDays(days);
 
             // simple check
             if (days >= this.mDaysRemaining)
             {
-                for (int i = 0; ((i * 31) < days); i++)
+                // Each pass ends the current period; the next one, while any is left, has 31 days.
+                while (mPeriodsRemaining > 0 && days >= this.mDaysRemaining)
                 {
                     days -= this.mDaysRemaining;
 
                     mPeriodsPassed++;
                     mPeriodsRemaining--;
-                    mDaysRemaining = 31 - days;
+                    mDaysRemaining = mPeriodsRemaining > 0 ? 31 : 0;
                 }
+                if (mPeriodsRemaining > 0)
+                    this.mDaysRemaining -= days;
             }
             else
                 this.mDaysRemaining -= days;
