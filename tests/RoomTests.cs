@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Chop.Client;
 using Xunit;
 
@@ -178,6 +179,23 @@ namespace Chop.Tests
         {
             using (var ray = ServerFixture.Login("ray"))
             {
+                // Outside a room only the user is told of the new figure, and the handler doesn't fail.
+                TextWriter console = Console.Out;
+                StringWriter log = new StringWriter();
+                Console.SetOut(log);
+                try
+                {
+                    ray.Send(44, "M", "hd-100-1");
+                    Assert.Equal(-1, ray.WaitFor(266).ReadInt32());
+                    ray.Send(8);
+                    Assert.NotNull(ray.WaitFor(6));
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                Assert.DoesNotContain("Message 44 from", log.ToString());
+
                 EnterNewRoom(ray, "ray");
                 ray.Send(484, "new motto");
                 var own = ray.WaitFor(266);

@@ -18,6 +18,10 @@ namespace Chop.Game.Messages.Incoming.register {
             response.AppendInt32(12);
             client.SendMessage(response);
 
+            // Outside a room, at registration or on the hotel view, only the user is told.
+            if (client.mRoom == null)
+                return;
+
             response = new ResponseBuilder((short)266);
             response.AppendInt32(client.mRoomUser.mDynamicID);
             response.AppendString(figure);
