@@ -90,9 +90,9 @@ namespace Chop
 
                 try
                 {
-                    // One client is requested only to test the connection details; failure ends
-                    // the process here through Shutdown.
-                    DatabaseManager.GetClient();
+                    // One client is requested only to test the connection details, then given
+                    // back; failure ends the process here through Shutdown.
+                    DatabaseManager.GetClient().Dispose();
                 }
                 catch
                 {

@@ -40,7 +40,7 @@ namespace Chop.Game.Misc
             if (!Core.Config.GetBoolean("game.bobbafilter.enabled")) return s;
 
             foreach (string word in this.mWords)
-                s = System.Text.RegularExpressions.Regex.Replace(s, word, mReplacementWord, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                s = System.Text.RegularExpressions.Regex.Replace(s, System.Text.RegularExpressions.Regex.Escape(word), mReplacementWord, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
             return s;
         }

@@ -175,9 +175,9 @@ namespace Chop.User
         /// </summary>
         public void LoadBadges()
         {
-            // The badge list is reloaded from scratch. mCurrentBadge is only overwritten when a
-            // row is flagged current, so an earlier value can survive the reload.
+            // The badge list and the current badge are reloaded from scratch.
             mBadges.Clear();
+            mCurrentBadge = null;
             using (DatabaseClient dbClient = Core.DatabaseManager.GetClient())
             {
                 dbClient.AddParamWithValue("id", mID);
