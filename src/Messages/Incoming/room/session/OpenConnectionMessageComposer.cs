@@ -23,10 +23,7 @@ namespace Chop.Game.Messages.Incoming.room.session
             }
             else
             {
-                 ResponseBuilder response = new ResponseBuilder(Responses.openUICommand);
-	             response.AppendString("http://");
-	             response.AppendString("http://boards.4chan.org/b/");
-	             client.SendMessage(response);
+                 ResponseBuilder response;
                 
                 if (client.mRoom != null)
                 {
