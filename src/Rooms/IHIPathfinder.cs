@@ -144,18 +144,25 @@ namespace Chop.Game.Rooms {
             }
 
             if (Values.Tiles[X, Y] == 1) {
+                // Every node ID up to LastID is scanned for the open node on this tile.
                 ushort j = 1;
-                for (; j <= Values.Count; j++) {
+                for (; j <= Values.LastID; j++) {
                     if (Values.X[j] == X && Values.Y[j] == Y)
                         break;
                 }
 
-                if (Values.X[j] == EndX || Values.Y[j] == EndY) {
-                    if ((10 + Values.G[i]) < Values.G[j])
+                // A cheaper route through this node takes over the open node's parent and cost.
+                if (Values.X[j] == Values.X[i] || Values.Y[j] == Values.Y[i]) {
+                    if ((10 + Values.G[i]) < Values.G[j]) {
                         Values.Parent[j] = i;
+                        Values.G[j] = (ushort)(10 + Values.G[i]);
+                    }
                 }
-                else if ((14 + Values.G[i]) < Values.G[j])
+                else if ((14 + Values.G[i]) < Values.G[j]) {
                     Values.Parent[j] = i;
+                    Values.G[j] = (ushort)(14 + Values.G[i]);
+                }
+                Values.F[j] = (ushort)(Values.G[j] + Values.H[j]);
             }
             else {
                 Values.LastID++;
@@ -241,12 +248,12 @@ namespace Chop.Game.Rooms {
         public ushort Location;
 
         /// <summary>
-        /// All per-node arrays have one slot per tile, so the number of node IDs is limited to the
-        /// map area. Z shares the height array and is not copied.
+        /// All per-node arrays have one slot per tile after slot 0, which no node uses, so every
+        /// tile of the map can be opened. Z shares the height array and is not copied.
         /// </summary>
         public IHIPathfinderValues(byte[,] CollisionMap, float[,] Height) {
             Tiles = new byte[CollisionMap.GetLength(0), CollisionMap.GetLength(1)];
-            X = new byte[Tiles.Length];
+            X = new byte[Tiles.Length + 1];
             Y = new byte[X.Length];
             Z = Height;
             H = new ushort[X.Length];
