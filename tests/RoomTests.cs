@@ -72,6 +72,9 @@ namespace Chop.Tests
                 Assert.True(entry.ReadBoolean());
                 Assert.NotNull(kim.WaitFor(30));
 
+                // Entering opens no web page: the model info comes first.
+                lou.Send(391, room, "", 0);
+                Assert.Equal(69, lou.Receive().Id);
                 var users = Enter(lou, room);
                 Assert.Equal(2, users.ReadInt32());
                 var newcomer = kim.WaitFor(28);
@@ -239,8 +242,11 @@ namespace Chop.Tests
         [Fact]
         public void PublicRoomTriggerClosesTheCurtains()
         {
-            ServerFixture.Execute("INSERT INTO room_modeldata(model,door_x,door_y,door_z,heightmap) VALUES('pub_test',1,1,2,'xxxxx\rx000x\rx000x\rxxxxx\r')");
-            ServerFixture.Execute("INSERT INTO room_modeldata_triggers(name,model,x,y) VALUES('curtains1','pub_test',3,2)");
+            // Every tile is open, so a search can open them all; another model's items text ends
+            // with a line break.
+            ServerFixture.Execute("INSERT INTO room_modeldata(model,door_x,door_y,door_z,heightmap) VALUES('pub_test',0,0,2,'000\r000\r')");
+            ServerFixture.Execute("INSERT INTO room_modeldata(model,door_x,door_y,door_z,heightmap,publicroom_items) VALUES('pub_items',0,0,2,'00\r00\r','lamp1 lamp 1 1 0 2\n')");
+            ServerFixture.Execute("INSERT INTO room_modeldata_triggers(name,model,x,y) VALUES('curtains1','pub_test',2,1)");
             ServerFixture.Execute("INSERT INTO rooms(name,model,casts) VALUES('Pub','pub_test','hh_room_pub')");
             int room = Convert.ToInt32(ServerFixture.Scalar("SELECT id FROM rooms WHERE model = 'pub_test'"));
             Core.RoomTemplateManager = new Chop.Game.Rooms.RoomTemplateManager();
@@ -249,11 +255,12 @@ namespace Chop.Tests
             using (var uma = ServerFixture.Login("uma"))
             {
                 uma.Send(2, false, room, 0);
-                Assert.Equal("xxxxx\rx000x\rx000x\rxxxxx\r", uma.WaitFor(31).ReadString());
+                Assert.Equal(5, uma.Receive().Id);
+                Assert.Equal("000\r000\r", uma.WaitFor(31).ReadString());
                 Assert.NotNull(uma.WaitFor(470));
                 Assert.Equal(1, uma.WaitFor(28).ReadInt32());
 
-                uma.Send(75, 3, 2);
+                uma.Send(75, 2, 1);
                 Assert.NotNull(uma.WaitFor(4002));
                 Assert.Equal("curtains1 close", uma.WaitFor(71).Body);
             }

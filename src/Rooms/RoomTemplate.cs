@@ -89,8 +89,9 @@ namespace Chop.Game.Rooms
             {
                 String[] parts;
                 // Each item line is read as at least six space-separated fields, where fields 2
-                // and 3 are the tile coordinates. A shorter line throws.
-                String[] items = roommodel.Publicroom_items.Split('\n');
+                // and 3 are the tile coordinates. A shorter line throws; empty lines, such as
+                // after a trailing line break, are skipped.
+                String[] items = roommodel.Publicroom_items.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 roommodel.Publicroom_items = String.Empty;
                 foreach (String item in items)
                 {
