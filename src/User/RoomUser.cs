@@ -50,21 +50,27 @@ namespace Chop.Game.User
             bob.AppendInt32(mBodyRotation);
             bob.AppendInt32(mHeadRotation);
             String status = "";
-            foreach (String key in mStatuses.Keys)
-            {
-                status += key;
-                if (mStatuses[key].ToString() != "") status += " " + mStatuses[key];
-                status += '/';
-            }
+            // Statuses are read and changed under their own lock, since a timed one is removed on
+            // a pool thread.
+            lock (mStatuses)
+                foreach (String key in mStatuses.Keys)
+                {
+                    status += key;
+                    if (mStatuses[key].ToString() != "") status += " " + mStatuses[key];
+                    status += '/';
+                }
             bob.AppendString(status);
             return bob.ToString();
         }
 
         public void AddStatus(String pKey, Object pValue, Boolean pUpdateInRoom)
         {
-            if (mStatuses.ContainsKey(pKey))
-                mStatuses.Remove(pKey);
-            mStatuses.Add(pKey, pValue);
+            lock (mStatuses)
+            {
+                if (mStatuses.ContainsKey(pKey))
+                    mStatuses.Remove(pKey);
+                mStatuses.Add(pKey, pValue);
+            }
 
             if (pUpdateInRoom)
                 mStatusUpdated = true;
@@ -72,9 +78,12 @@ namespace Chop.Game.User
 
         public void AddStatus(String pKey, Object pValue, Boolean pUpdateInRoom, Int32 pSleepTime)
         {
-            if (mStatuses.ContainsKey(pKey))
-                mStatuses.Remove(pKey);
-            mStatuses.Add(pKey, pValue);
+            lock (mStatuses)
+            {
+                if (mStatuses.ContainsKey(pKey))
+                    mStatuses.Remove(pKey);
+                mStatuses.Add(pKey, pValue);
+            }
 
             if (pUpdateInRoom)
                 mStatusUpdated = true;
@@ -88,9 +97,12 @@ namespace Chop.Game.User
 
         public void AddStatus(String pKey, Boolean pUpdateInRoom, Int32 pSleepTime)
         {
-            if (mStatuses.ContainsKey(pKey))
-                mStatuses.Remove(pKey);
-            mStatuses.Add(pKey, "");
+            lock (mStatuses)
+            {
+                if (mStatuses.ContainsKey(pKey))
+                    mStatuses.Remove(pKey);
+                mStatuses.Add(pKey, "");
+            }
 
             if (pUpdateInRoom)
                 mStatusUpdated = true;
@@ -101,8 +113,11 @@ namespace Chop.Game.User
 
         public void RemoveStatus(String pKey, Boolean pUpdateInRoom)
         {
-            if (mStatuses.ContainsKey(pKey))
-                mStatuses.Remove(pKey);
+            lock (mStatuses)
+            {
+                if (mStatuses.ContainsKey(pKey))
+                    mStatuses.Remove(pKey);
+            }
 
             // The client must be set. The room flag is only raised while the user is still inside
             // a room.
@@ -113,8 +128,11 @@ namespace Chop.Game.User
         public void RemoveStatus(String pKey, Boolean pUpdateInRoom, Int32 pSleepTime)
         {
             Thread.Sleep(pSleepTime);
-            if (mStatuses.ContainsKey(pKey))
-                mStatuses.Remove(pKey);
+            lock (mStatuses)
+            {
+                if (mStatuses.ContainsKey(pKey))
+                    mStatuses.Remove(pKey);
+            }
 
             if (pUpdateInRoom)
                 mStatusUpdated = true;

@@ -48,9 +48,12 @@ namespace Chop.Game.Rooms.Units
 
         public void AddStatus(String pKey, Object pValue, Boolean pUpdateInRoom)
         {
-            if (animations.ContainsKey(pKey))
-                animations.Remove(pKey);
-            animations.Add(pKey, pValue);
+            lock (animations)
+            {
+                if (animations.ContainsKey(pKey))
+                    animations.Remove(pKey);
+                animations.Add(pKey, pValue);
+            }
 
             if (pUpdateInRoom)
                 mStatusUpdated = true;
@@ -58,24 +61,29 @@ namespace Chop.Game.Rooms.Units
 
         public void AddStatus(String pKey, Object pValue, Boolean pUpdateInRoom, Int32 pSleepTime)
         {
-            if (animations.ContainsKey(pKey))
-                animations.Remove(pKey);
-            animations.Add(pKey, pValue);
+            lock (animations)
+            {
+                if (animations.ContainsKey(pKey))
+                    animations.Remove(pKey);
+                animations.Add(pKey, pValue);
+            }
 
             if (pUpdateInRoom)
                 mStatusUpdated = true;
 
-            // The delayed removal sleeps on a pool thread, so the status may change while a room
-            // tick is reading it.
+            // The delayed removal sleeps on a pool thread, so statuses change under their lock.
             if (pSleepTime > 0)
                 new StatusDelegate(RemoveStatus).BeginInvoke(pKey, pUpdateInRoom, pSleepTime, null, null);
         }
 
         public void AddStatus(String pKey, Boolean pUpdateInRoom, Int32 pSleepTime)
         {
-            if (animations.ContainsKey(pKey))
-                animations.Remove(pKey);
-            animations.Add(pKey, "");
+            lock (animations)
+            {
+                if (animations.ContainsKey(pKey))
+                    animations.Remove(pKey);
+                animations.Add(pKey, "");
+            }
 
             if (pUpdateInRoom)
                 mStatusUpdated = true;
@@ -86,8 +94,11 @@ namespace Chop.Game.Rooms.Units
 
         public void RemoveStatus(String pKey, Boolean pUpdateInRoom)
         {
-            if (animations.ContainsKey(pKey))
-                animations.Remove(pKey);
+            lock (animations)
+            {
+                if (animations.ContainsKey(pKey))
+                    animations.Remove(pKey);
+            }
 
             if (pUpdateInRoom)
                 mStatusUpdated = true;
@@ -100,8 +111,11 @@ namespace Chop.Game.Rooms.Units
         public void RemoveStatus(String pKey, Boolean pUpdateInRoom, Int32 pSleepTime)
         {
             Thread.Sleep(pSleepTime);
-            if (animations.ContainsKey(pKey))
-                animations.Remove(pKey);
+            lock (animations)
+            {
+                if (animations.ContainsKey(pKey))
+                    animations.Remove(pKey);
+            }
 
             if (pUpdateInRoom)
                 mStatusUpdated = true;
