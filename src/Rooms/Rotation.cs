@@ -33,7 +33,7 @@ namespace Chop.Game.Rooms
             if (pCurrentRotation == 2)
             {
                 if (pX <= pLookX && pY < pLookY) return 3;
-                else if (pX <= pLookX && pY > pLookY) return 5;
+                else if (pX <= pLookX && pY > pLookY) return 1;
                 else if (pX < pLookX && pY == pLookY) return 2;
             }
             else if (pCurrentRotation == 4)
@@ -50,9 +50,7 @@ namespace Chop.Game.Rooms
             }
             else if (pCurrentRotation == 0)
             {
-                // Returns 9 here, while the matching cases in the other branches stay inside 0 to
-                // 7.
-                if (pX > pLookX && pY >= pLookY) return 9;
+                if (pX > pLookX && pY >= pLookY) return 7;
                 else if (pX < pLookX && pY >= pLookY) return 1;
                 else if (pX == pLookX && pY > pLookY) return 0;
             }

@@ -11,11 +11,13 @@ namespace Chop.Game.Rooms
                 return new byte[0];
             else
             {
+                // A step goes only to an open tile on the map; a byte that stepped below 0 wraps
+                // to 255, off the map, so such a step is no step.
                 if (dX != x)
                 {
                     if (x > dX)
                     {
-                        if (!IsOpen(map, x - 1, y) && !IsOpen(map, x + 1, y))
+                        if (!IsOpen(map, x - 1, y))
                         {
                             y--;
                         }
@@ -24,7 +26,7 @@ namespace Chop.Game.Rooms
                             x--;
 
                         }
-                        return new byte[] { x, y };
+                        return IsOpen(map, x, y) ? new byte[] { x, y } : new byte[0];
                     }
                     else
                     {
@@ -36,7 +38,7 @@ namespace Chop.Game.Rooms
                         {
                             y++;
                         }
-                        return new byte[] { x, y };
+                        return IsOpen(map, x, y) ? new byte[] { x, y } : new byte[0];
                     }
                 }
                 else
@@ -66,7 +68,7 @@ namespace Chop.Game.Rooms
                             }
                         }
                     }
-                    return new byte[] { x, y };
+                    return IsOpen(map, x, y) ? new byte[] { x, y } : new byte[0];
                 }
             }
         }

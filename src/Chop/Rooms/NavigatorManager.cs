@@ -35,16 +35,16 @@ namespace Chop.Rooms
         }
 
         /// <summary>
-        /// Returns whatever StaticParse makes of the row read for this id, including when no room
-        /// has that id.
+        /// Returns the room with this id, or null when no room has that id.
         /// </summary>
         public NavigatorRoom GetRoom(int ID)
         {
             using (DatabaseClient adapter = Core.DatabaseManager.GetClient())
             {
                 adapter.AddParamWithValue("id", ID);
-                return NavigatorRoom.StaticParse(adapter.ReadDataRow(
-                    "SELECT * FROM rooms WHERE id = @id"));
+                DataRow row = adapter.ReadDataRow(
+                    "SELECT * FROM rooms WHERE id = @id");
+                return row != null ? NavigatorRoom.StaticParse(row) : null;
             }
         }
 

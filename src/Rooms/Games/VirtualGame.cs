@@ -149,10 +149,12 @@ namespace Chop.Game.Rooms.Games
             Resp.AppendWired(reason);
             player.mClient.SendMessage(Resp);
             SendGameInfo();
-            // If the owner leaves, the whole game is stopped; owner links are not cleared here,
-            // since Stop's RemoveAllPlayers has already done that.
+            // If the owner leaves, the whole game is stopped; the owner is off its team already, so
+            // Stop's RemoveAllPlayers misses it and its links are cleared here.
             if (player.mClient == mOwner)
             {
+                player.mClient.GamePlayer = null;
+                player.mClient.mGame = null;
                 // Stop clears players, spectators and subscribers before the game is taken out of
                 // the lobby.
                 Stop();
