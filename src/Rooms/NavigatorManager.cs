@@ -131,7 +131,9 @@ namespace Chop.Game.Rooms {
             }
 
             foreach (DataRow row in table.Rows) {
-                Rooms.Add(NavigatorRoom.StaticParse(row));
+                NavigatorRoom room = NavigatorRoom.StaticParse(row);
+                if (!hideFull || room.Visitors < room.MaxVisitors)
+                    Rooms.Add(room);
             }
 
             return Rooms;

@@ -16,9 +16,8 @@ namespace Chop.Game.Messages.Incoming.navigator
                 dbClient.AddParamWithValue("model", FlatModel);
                 dbClient.AddParamWithValue("owner", client.mHabbo.mName);
                 dbClient.ExecuteQuery("INSERT INTO rooms(name,owner,state,model,showowner) VALUES(@name,@owner,'0',@model,'1')");
-                // The new id is taken as the highest id this owner has, so two creations by the
-                // same owner running at once could pick up the same row.
-                ID = dbClient.ReadInt32("SELECT MAX(id) FROM rooms WHERE owner = @owner");
+                // The new id is read on the connection that inserted the row.
+                ID = dbClient.ReadInt32("SELECT LAST_INSERT_ID()");
             }
             // Nothing is sent when no id above zero comes back.
             if (ID > 0)

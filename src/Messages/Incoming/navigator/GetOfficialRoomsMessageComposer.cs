@@ -9,15 +9,18 @@ namespace Chop.Game.Messages.Incoming.navigator
             var rooms = Core.NavigatorManager.GetOfficialRooms();
 
             var response = new ResponseBuilder((short)450);
-
-            response.AppendInt32(rooms.Count);
+            // Only top-level entries and the children of top-level categories are written, so the
+            // count is of the entries written.
+            var entries = new ResponseBuilder();
+            int count = 0;
 
             foreach (var room in rooms)
             {
                 if (room._folderID != 0)
                     continue;
 
-                room.AddToPacket(response);
+                room.AddToPacket(entries);
+                count++;
 
                 if (room._type != 4)
                     continue;
@@ -27,9 +30,13 @@ namespace Chop.Game.Messages.Incoming.navigator
                     if (room2._folderID != room._index)
                         continue;
 
-                    room2.AddToPacket(response);
+                    room2.AddToPacket(entries);
+                    count++;
                 }
             }
+
+            response.AppendInt32(count);
+            response.Append(entries);
 
             response.AppendInt32(0);
 
