@@ -45,8 +45,12 @@ namespace Chop.Tests
                 Assert.Equal("ann", requests.ReadString());
 
                 bob.Send(37, 1, annID);
-                Assert.NotNull(bob.WaitFor(137));
-                Assert.NotNull(ann.WaitFor(137));
+                var added = bob.WaitFor(137);
+                Assert.Equal(annID, added.ReadInt32());
+                Assert.Equal("ann", added.ReadString());
+                added = ann.WaitFor(137);
+                Assert.Equal(bobID, added.ReadInt32());
+                Assert.Equal("bob", added.ReadString());
                 Assert.Equal(1L, Rows("senderid = @p0 AND receiverid = @p1 AND accepted = 1", annID, bobID));
 
                 ann.Send(12);

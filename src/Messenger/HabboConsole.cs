@@ -123,7 +123,7 @@ namespace Chop.Game.Messenger
                 {
                     dbClient.AddParamWithValue("senderid", pSenderID);
                     dbClient.AddParamWithValue("receiverid", mHabbo.mID);
-                    dbClient.ExecuteQuery("DELETE FROM console_friends WHERE senderid = @receiverid AND receiverid = @senderid");
+                    dbClient.ExecuteQuery("DELETE FROM console_friends WHERE senderid = @receiverid AND receiverid = @senderid AND accepted = '0'");
                     dbClient.ExecuteQuery("UPDATE console_friends SET accepted = '1' WHERE senderid = @senderid AND receiverid = @receiverid");
                 }
                 if (Core.ClientManager.GetClientByHabbo(pSenderID) != null)
@@ -190,7 +190,19 @@ namespace Chop.Game.Messenger
 
             if (pNotice)
             {
+                // The new buddy goes as one entry of the friend list (12).
                 ResponseBuilder response = new ResponseBuilder(Responses.MessengerAddBuddy);
+                response.AppendInt32(pBuddy.mID);
+                response.AppendString(pBuddy.mName);
+                response.AppendInt32((pBuddy.mGender == 'M') ? 1 : 0);
+                response.AppendBoolean(Core.ClientManager.GetClientByHabbo(pBuddy.mID) != null);
+                response.AppendBoolean(true);
+                response.AppendString(pBuddy.mFigure);
+                response.AppendInt32(0);
+                response.AppendString(pBuddy.mMotto);
+                response.AppendString(pBuddy.mLastVisit);
+                response.AppendString(pBuddy.mRealName);
+                response.AppendString(pBuddy.mFacebookID);
                 mHabbo.mClient.SendMessage(response);
             }
         }
