@@ -42,7 +42,7 @@ namespace Chop.Game.Console
                 {
                     // Offline buddies are read from the database so the list still carries their
                     // name and motto.
-                    Habbo Habbo = Habbo.LoadByID(BuddyID);
+                    Habbo Habbo = Habbo.LoadByID((int)BuddyID);
                     AddFriend(Habbo, true, pNotifyOnlineBuddies);
                 }
             }
@@ -146,10 +146,10 @@ namespace Chop.Game.Console
                 {
                     dbClient.AddParamWithValue("senderid", pSenderID);
                     dbClient.AddParamWithValue("receiverid", mHabbo.mID);
-                    // Deletes the row running the other way, if any, so only one row remains for
-                    // the pair once accepted. The parameter names are swapped on purpose:
-                    // @receiverid is this player, who sent that reverse row.
-                    dbClient.ExecuteQuery("DELETE FROM console_friends WHERE senderid = @receiverid AND receiverid = @senderid");
+                    // Deletes the pending row running the other way, if any, so only one row
+                    // remains for the pair once accepted. The parameter names are swapped on
+                    // purpose: @receiverid is this player, who sent that reverse row.
+                    dbClient.ExecuteQuery("DELETE FROM console_friends WHERE senderid = @receiverid AND receiverid = @senderid AND accepted = '0'");
                     dbClient.ExecuteQuery("UPDATE console_friends SET accepted = '1' WHERE senderid = @senderid AND receiverid = @receiverid");
                 }
                 if (Core.ClientManager.GetClientByHabbo(pSenderID) != null)
@@ -160,7 +160,7 @@ namespace Chop.Game.Console
                     AddFriend(Core.ClientManager.GetClientByHabbo(pSenderID).mHabbo, true, true);
                 }
                 else
-                    AddFriend(Habbo.LoadByID(pSenderID), true, true);
+                    AddFriend(Habbo.LoadByID((int)pSenderID), true, true);
             }
         }
 
@@ -204,8 +204,8 @@ namespace Chop.Game.Console
         public void AddFriend(Habbo pBuddy, bool pIsNew, bool pNotice)
         {
             // With pIsNew false the list is left alone and only the 137 notice goes out.
-            if (pIsNew && !mBuddies.ContainsKey(pBuddy.mID))
-                mBuddies.Add(pBuddy.mID, pBuddy);
+            if (pIsNew && !mBuddies.ContainsKey((uint)pBuddy.mID))
+                mBuddies.Add((uint)pBuddy.mID, pBuddy);
             if (pNotice)
             {
                 Response Resp = new Response(137);
