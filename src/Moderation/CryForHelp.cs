@@ -110,15 +110,20 @@ namespace Chop.Game.Moderation
                     mResponse.AppendChar(2);
                     // Tells clients with the given name, the moderators, that this call is gone.
                     Core.ClientManager.SendMessage(mResponse, "fuse_receive_calls_for_help");
-                    mMessages.Remove(pID);
+                    lock (mMessages)
+                        mMessages.Remove(pID);
                 }
         }
 
         public void AddMessage(string Username, string IP, string Message, int RoomID, string RoomName)
         {
-            // Reuses the lowest free id, so ids of deleted calls come back.
-            int pID = getFreeID();
-            mMessages.Add(pID, new CryForHelp(pID, Username, IP, Message, RoomID, RoomName));
+            // Reuses the lowest free id, so ids of deleted calls come back; the id is chosen and
+            // added under the lock, so two calls can't get the same one.
+            lock (mMessages)
+            {
+                int pID = getFreeID();
+                mMessages.Add(pID, new CryForHelp(pID, Username, IP, Message, RoomID, RoomName));
+            }
         }
 
         public void SendReply(int messageID, string message)
@@ -139,7 +144,9 @@ namespace Chop.Game.Moderation
         {
             CryForHelp Message = GetMessage(messageID);
 
-            // Throws on an unknown message id, since GetMessage then returns null.
+            // A call already deleted, or an unknown id, is left alone.
+            if (Message == null)
+                return;
             Message.pickedUp = true;
             Message.Picked = DateTime.Now;
         }
